@@ -44,7 +44,7 @@ void Show()
     foreach (GameObject ball in GameObject.FindGameObjectsWithTag("Ball"))
         Console.WriteLine($"  {ball.name} {ball.GetComponent<Ball>().status} {ball.GetComponent<SpriteRenderer>().material.color} at {ball.transform.position} scale {ball.transform.localScale.x}");
     if (game.Settings.activeSelf)
-        Console.WriteLine($"  Number \"{game.inputNumber.text}\", Time \"{game.inputTime.text}\", Speed \"{game.inputSpeed.text}\"; Ball5 {Size(game.SettingsBall5)}, Ball6 {Size(game.SettingsBall6)}, Ball7 {Size(game.SettingsBall7)}");
+        Console.WriteLine($"  Number \"{game.inputNumber.text}\", Time \"{game.inputTime.text}\", Speed \"{game.inputSpeed.text}\"; Ball5 {SizeBallColor(game.SettingsBall5)}, Ball6 {SizeBallColor(game.SettingsBall6)}, Ball7 {SizeBallColor(game.SettingsBall7)}");
 }
 
-static Color Size(GameObject sizeBall) => sizeBall.GetComponent<SpriteRenderer>().material.color;
+static Color SizeBallColor(GameObject sizeBall) => sizeBall.GetComponent<SpriteRenderer>().material.color;
