@@ -22,7 +22,7 @@ while ((line = Console.ReadLine()) != null)
     else if (command == "type" && target?.GetComponent<TMP_InputField>() is TMP_InputField input)
         Engine.EndEdit(input, words.ElementAtOrDefault(2) ?? "");
     else if (command == "wait" && float.TryParse(name, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
-        for (float time = 0; time < seconds; time += Time.deltaTime) Engine.Frame();
+        Engine.Wait(seconds);
     else if (command == "click" || command == "type")
     {
         Console.WriteLine($"No {(command == "type" ? "input" : "object")} named \"{name}\" is shown.");

@@ -226,6 +226,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Runs the frames that fill the given time.
+        /// </summary>
+        public static void Wait(float seconds)
+        {
+            for (float time = 0; time < seconds; time += Time.deltaTime) Frame();
+        }
+
         public static void Click(GameObject obj)
         {
             foreach (MonoBehaviour behaviour in obj.components.OfType<MonoBehaviour>().ToList()) Send(behaviour, "OnMouseDown");

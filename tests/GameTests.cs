@@ -33,11 +33,6 @@ public class GameTests : IDisposable
 
     static void Type(string input, string text) => Engine.EndEdit(GameObject.Find(input).GetComponent<TMP_InputField>(), text);
 
-    static void Wait(float seconds)
-    {
-        for (float time = 0; time < seconds; time += Time.deltaTime) Engine.Frame();
-    }
-
     static GameObject Ball(int number) => GameObject.Find("Ball_" + number);
 
     static Color ColorOf(GameObject obj) => obj.GetComponent<SpriteRenderer>().material.color;
@@ -47,7 +42,7 @@ public class GameTests : IDisposable
     void PlayAndStop()
     {
         Click("Play");
-        Wait(6);
+        Engine.Wait(6);
     }
 
     [Fact]
@@ -64,7 +59,7 @@ public class GameTests : IDisposable
     {
         Click("Play");
         Assert.False(game.MainScreen.activeSelf || game.Background.activeSelf);
-        Wait(1);
+        Engine.Wait(1);
         Assert.Equal(4, GameObject.FindGameObjectsWithTag("Ball").Length);
         Assert.Equal(("green", Green, "can-click", Blue), (Status(1), ColorOf(Ball(1)), Status(2), ColorOf(Ball(2))));
         Assert.Equal(.7f, Ball(3).transform.localScale.x);
@@ -73,7 +68,7 @@ public class GameTests : IDisposable
         Vector3 after = Ball(1).transform.position;
         Assert.Equal(Game.BallSpeed * Time.deltaTime, MathF.Sqrt(MathF.Pow(after.x - before.x, 2) + MathF.Pow(after.y - before.y, 2)), 0.001f);
 
-        Wait(5);
+        Engine.Wait(5);
         before = Ball(1).transform.position;
         Engine.Frame();
         Assert.Equal(before, Ball(1).transform.position);
@@ -95,7 +90,7 @@ public class GameTests : IDisposable
         Assert.Equal(4, GameObject.FindGameObjectsWithTag("Ball").Length);
 
         Click("Play");
-        Wait(1);
+        Engine.Wait(1);
         Assert.Equal(6, GameObject.FindGameObjectsWithTag("Ball").Length);
         Assert.Same(first, Ball(1));
     }
@@ -114,12 +109,12 @@ public class GameTests : IDisposable
     public void ClicksBeforeTheStopAndRepeatClicksDoNothing()
     {
         Click("Play");
-        Wait(1);
+        Engine.Wait(1);
         Click("Ball_1");
         Click("Ball_2");
         Assert.Equal(("green", "can-click", ""), (Status(1), Status(2), game.mainText.text));
 
-        Wait(5);
+        Engine.Wait(5);
         Click("Ball_2");
         Click("Ball_4");
         Click("Ball_4");
