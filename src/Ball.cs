@@ -62,8 +62,9 @@ public class Ball : MonoBehaviour
     {
         GameObject gameCamera = GameObject.Find("Main Camera");
 
-        // Clicks count only after movement stops; before that the balls are still coloured.
-        if (gameObject.tag == "Ball" && !Game.isStart) {
+        // Clicks count only after movement stops; before that the balls are still coloured. Once a win or loss
+        // shows the main screen the round is decided, and clicks count again only in the next round.
+        if (gameObject.tag == "Ball" && !Game.isStart && !gameCamera.GetComponent<Game>().MainScreen.activeSelf) {
             // Repeat clicks on a found ball are ignored so the win check is not rerun.
             if (this.status == "clicked") return;
 

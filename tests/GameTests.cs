@@ -88,6 +88,8 @@ public class GameTests : IDisposable
         Assert.Equal(("Вы выиграли", new Color(0.05f, 0.7f, 0.2f, 1f)), (game.mainText.text, game.mainText.color));
         Assert.Equal((Green, Blue), (ColorOf(Ball(3)), ColorOf(Ball(4))));
         Assert.Equal(4, GameObject.FindGameObjectsWithTag("Ball").Length);
+        Click("Ball_1");
+        Assert.Equal("Вы выиграли", game.mainText.text);
 
         Click("Play");
         Engine.Wait(1);
@@ -103,6 +105,10 @@ public class GameTests : IDisposable
         Assert.Equal(("Ошибка", new Color(0.66f, 0.22f, 0.22f, 1f)), (game.mainText.text, game.mainText.color));
         Assert.Equal((Green, Blue), (ColorOf(Ball(1)), ColorOf(Ball(2))));
         Assert.True(game.MainScreen.activeSelf);
+
+        Click("Ball_2");
+        Click("Ball_4");
+        Assert.Equal(("Ошибка", 4), (game.mainText.text, Game.NumberOfBalls));
     }
 
     [Fact]
