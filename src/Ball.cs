@@ -19,11 +19,9 @@ public class Ball : MonoBehaviour
 
         // Angle is in units where 256 means a full half turn, so 0..256 covers 0 to pi and
         // velocity points only into the upper half; e.g. 128 gives vx 0, vy equal to speed.
-        double vx_buf = Math.Cos((double)(this.angle / 256 * Math.PI)) * speed;
-        this.vx_float = (float)vx_buf;
+        this.vx_float = (float)(Math.Cos(this.angle / 256 * Math.PI) * speed);
 
-        double vy_buf = Math.Sin((double)(this.angle / 256 * Math.PI)) * speed;
-        this.vy_float = (float)vy_buf;
+        this.vy_float = (float)(Math.Sin(this.angle / 256 * Math.PI) * speed);
     }
 
     // Update is called once per frame
