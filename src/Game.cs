@@ -192,12 +192,12 @@ public class Game : MonoBehaviour
 
     void ChangeGameScreenSize()
     {
-        float orthographicSize = (float)GetComponent<Camera>().orthographicSize;
-        float aspectRatio = (float)Screen.width / (float)Screen.height;
+        float orthographicSize = GetComponent<Camera>().orthographicSize;
+        float aspectRatio = (float)Screen.width / Screen.height;
         // Bounds are the camera's half width and half height minus a ball radius; with
         // orthographic size 5, a 16:9 screen and size 0.7, x_max is about 8.54 and y_max 4.65.
-        Game.x_max = (float)(orthographicSize * aspectRatio) - Game.BallSize / 2;
-        Game.y_max = (float)(orthographicSize) - Game.BallSize / 2;
+        Game.x_max = orthographicSize * aspectRatio - Game.BallSize / 2;
+        Game.y_max = orthographicSize - Game.BallSize / 2;
     }
 
     public void LoadSettings()
